@@ -69,6 +69,21 @@ public class PageDeBasTests
         Assert.Equal("500 False  ", atFerme);
     }
 
+    [Fact]
+    public async Task ShowAsync_DuringHide_KeepsTheNewSheet()
+    {
+        await Show();
+        var hide = _pageDeBas.HideAsync();
+        var content = new Label();
+
+        await _pageDeBas.ShowAsync(new PageDeBasOptions { Content = content });
+        await hide;
+
+        Assert.True(_pageDeBas.IsVisible);
+        Assert.Same(content, Named<ContentPresenter>("SheetContent").Content);
+        Assert.False(_ferme.Task.IsCompleted);
+    }
+
     [Theory]
     [InlineData(null, true)]
     [InlineData(true, true)]

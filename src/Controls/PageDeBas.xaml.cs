@@ -34,7 +34,9 @@ namespace Ralvetra.Maui.PageDeBas.Controls
 
         public async Task HideAsync()
         {
-            await SheetContainer.TranslateTo(0, 500, 300, Easing.SinIn);
+            // A ShowAsync during the slide-out cancels it, and the shown sheet stays.
+            if (await SheetContainer.TranslateTo(0, 500, 300, Easing.SinIn))
+                return;
             IsVisible = false;
             SheetContent.Content = null;
             HeaderContainer.Content = null;
