@@ -105,7 +105,7 @@ public class PageDeBasTests
     {
         await Show();
 
-        Named<Button>("OnClose").SendClicked();
+        Named<Button>("CloseButton").SendClicked();
 
         Assert.True(await Closed());
     }
